@@ -239,7 +239,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void Only_solid_ground_hits_and_only_while_crashing_and_once()
+	public void Impact_comes_only_from_solid_ground_while_crashing_and_only_once()
 	{
 		var output = Play("enter Helicopter/CrashTrigger Ground", "run 1 Alpha1", "enter Helicopter/CrashTrigger Destination",
 			"run 1", "show Explosion(Clone)", "enter Helicopter/CrashTrigger Ground", "enter Helicopter/CrashTrigger Ground");
