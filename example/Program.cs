@@ -70,12 +70,7 @@ public static class Program
 		return g;
 	}
 
-	static Collider Trigger(GameObject g)
-	{
-		var collider = g.AddComponent<Collider>();
-		collider.isTrigger = true;
-		return collider;
-	}
+	static void Trigger(GameObject g) => g.AddComponent<Collider>().isTrigger = true;
 
 	static AudioClip Clip(string name, float length) => new AudioClip { name = name, length = length };
 
