@@ -59,13 +59,13 @@ public class ChainScript : MonoBehaviour {
 			GameObject[] attachedCrates = GameObject.FindGameObjectsWithTag("AttachedCargo");
 			Debug.Log("Found "+attachedCrates.Length+" AttachedCargo objects!");
 
-			foreach (GameObject attachedCrate in attachedCrates)
+			foreach (GameObject crate in attachedCrates)
 			{
-				if( attachedCrate.transform.rigidbody.hingeJoint.connectedBody == hook.rigidbody)
+				if( crate.transform.rigidbody.hingeJoint.connectedBody == hook.rigidbody)
 				{
 					Debug.Log ("Found cargo connected to hook!");
-					attachedCrate.transform.rigidbody.hingeJoint.connectedBody = null;
-					cargoToRelease = attachedCrate;
+					crate.transform.rigidbody.hingeJoint.connectedBody = null;
+					cargoToRelease = crate;
 
 					break;
 				}
